@@ -166,10 +166,10 @@ public class SimpleGUI : MonoBehaviour {
 
 		}
 
-		if (!IsPause && IsStart) 
+		if (!IsPause && IsStart && !IsOver && !IsComplete) 
 		{
-			// Game speed follows the slider every frame, and `speed` keeps the value so Resume can
-			// restore it.
+			// Game speed follows the slider every frame until the ride ends, and `speed` keeps the value so
+			// Resume can restore it.
 			Time.timeScale = speed = speedSlider.value;
 		} 
 		else if (IsPause && IsStart && speedSlider.value <= 0) 
