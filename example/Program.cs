@@ -6,6 +6,7 @@ using UnityEngine.UI;
 
 public static class Ride
 {
+	public const float Frame = 1 / 60f;
 	public static SimpleGUI Gui;
 	public static GameObject Wagen, Finish, Crash, Msg, Coaster, Rotor, FovCamera, Orbit;
 	public static GameObject[] Rings;
@@ -95,13 +96,21 @@ public static class Ride
 
 	static GameObject[] Many(string name, int count) => Enumerable.Range(1, count).Select(i => new GameObject(name + i)).ToArray();
 
+	public static void Run(float seconds)
+	{
+		for (float t = 0; t < seconds; t += Frame)
+		{
+			Engine.Frame(Frame);
+		}
+	}
+
 	// A wagen runs into the finish or the crash zone.
 	public static void Hit(GameObject target) => target.SendMessage("OnCollisionEnter", new Collision { gameObject = Wagen });
 }
 
 public static class Program
 {
-	const float Frame = 1 / 60f;
+	const float Frame = Ride.Frame;
 
 	static void Main(string[] args)
 	{
@@ -123,33 +132,33 @@ public static class Program
 		bool crash = args.Contains("crash");
 
 		Ride.Load();
-		Run(Frame);
+		Ride.Run(Frame);
 		Show("level start");
 		while (Ride.Gui.Anim_cam.activeSelf)
 		{
 			Transform intro = Ride.Gui.Anim_cam.transform;
 			intro.position = new Vector3(0, intro.position.y * 0.95f, intro.position.z * 0.95f);
-			Run(Frame);
+			Ride.Run(Frame);
 		}
 		Show("camera handover");
 		Ride.Gui.speedSlider.value = 0.8f;
-		Run(2.1f);
+		Ride.Run(2.1f);
 		Show("ride started, slider 0.8");
 		foreach (GameObject ring in Ride.Rings)
 		{
 			ring.SendMessage("OnTriggerEnter", Ride.Wagen.GetComponent<Collider>());
-			Run(0.5f);
+			Ride.Run(0.5f);
 		}
 		Show("wagen passed the rings");
 		Engine.Frame(Frame, KeyCode.Escape);
-		Run(1);
+		Ride.Run(1);
 		Show("Escape: paused");
 		Engine.Frame(Frame, KeyCode.Escape);
 		Show("Escape: resumed");
 		Ride.Gui.speedSlider.value = 0.3f;
-		Run(1);
+		Ride.Run(1);
 		Ride.Hit(crash ? Ride.Crash : Ride.Finish);
-		Run(1);
+		Ride.Run(1);
 		Show(crash ? "wagen hit the crash zone" : "wagen hit the finish at 0.3");
 		if (crash)
 		{
@@ -159,16 +168,8 @@ public static class Program
 		{
 			Ride.Gui.Next();
 		}
-		Run(Frame);
+		Ride.Run(Frame);
 		Show(crash ? "Restart" : "Next");
-	}
-
-	static void Run(float seconds)
-	{
-		for (float t = 0; t < seconds; t += Frame)
-		{
-			Engine.Frame(Frame);
-		}
 	}
 
 	static void Show(string step)

@@ -5,7 +5,7 @@ using Xunit;
 
 public class RideTests
 {
-	const float Frame = 1 / 60f;
+	const float Frame = Ride.Frame;
 	readonly StringWriter output = new StringWriter();
 
 	static SimpleGUI Gui => Ride.Gui;
@@ -26,21 +26,13 @@ public class RideTests
 		Engine.Frame(Frame);
 	}
 
-	static void Run(float seconds)
-	{
-		for (float t = 0; t < seconds; t += Frame)
-		{
-			Engine.Frame(Frame);
-		}
-	}
-
 	// Hands the camera over at full speed, waits out the start, then sets the slider.
 	static void StartRide(float speed)
 	{
 		Load();
 		Gui.Anim_cam.transform.position = Gui.Simple_camera.transform.position;
 		Gui.speedSlider.value = 1;
-		Run(4.1f);
+		Ride.Run(4.1f);
 		Gui.speedSlider.value = speed;
 		Engine.Frame(Frame);
 	}
@@ -92,10 +84,10 @@ public class RideTests
 		Assert.True(!Gui.Anim_cam.activeSelf && Gui.Simple_camera.activeSelf && Gui.speedSlider.gameObject.activeSelf);
 		Assert.DoesNotContain(Gui.Audiance, o => o.activeSelf);
 		Assert.All(Gui.Civiliance, o => Assert.True(o.activeSelf));
-		Run(1.9f);
+		Ride.Run(1.9f);
 		Assert.False(Gui.PauseButton.activeSelf);
 		Assert.Equal(1, Time.timeScale);
-		Run(0.2f);
+		Ride.Run(0.2f);
 		Assert.True(Gui.PauseButton.activeSelf);
 		Assert.Equal(0.5f, Time.timeScale);
 	}
@@ -119,7 +111,7 @@ public class RideTests
 		Assert.True(Gui.PauseDialogbox.activeSelf);
 		Assert.False(Gui.speedSlider.gameObject.activeSelf);
 		Assert.Equal((0f, 1f), (AudioListener.volume, Time.timeScale));
-		Run(0.6f);
+		Ride.Run(0.6f);
 		Assert.Equal(0, Time.timeScale);
 		Assert.EndsWith("AdsManager.HideBanner\nAdsManager.nativeaddLarge\nAdsManager.ShowUnityAdd\n", output.ToString());
 		Gui.GetComponent<AudioSource>().Stop();
@@ -152,7 +144,7 @@ public class RideTests
 		Assert.Equal("Rings: 1", Gui.ringText.text);
 		Assert.Equal(total + 1, PlayerPrefs.GetInt("TotalRings"));
 		Assert.False(ring.GetComponent<MeshRenderer>().enabled);
-		Run(5.1f);
+		Ride.Run(5.1f);
 		Assert.True(ring.GetComponent<MeshRenderer>().enabled);
 	}
 
@@ -161,12 +153,12 @@ public class RideTests
 	{
 		Load();
 		Pass(Ride.Rings[0], Ride.Wagen);
-		Run(4.5f);
+		Ride.Run(4.5f);
 		Pass(Ride.Rings[0], Ride.Wagen);
 		Pass(Ride.Rings[1], new GameObject("car").AddComponent<Collider>().gameObject);
 		Engine.Frame(Frame);
 		Assert.Equal("Rings: 1", Gui.ringText.text);
-		Run(1);
+		Ride.Run(1);
 		Pass(Ride.Rings[0], Ride.Wagen);
 		Engine.Frame(Frame);
 		Assert.Equal("Rings: 2", Gui.ringText.text);
@@ -181,10 +173,10 @@ public class RideTests
 		Assert.False(Gui.OverDB.activeSelf || Gui.speedSlider.gameObject.activeSelf);
 		Assert.Equal(0, AudioListener.volume);
 		Assert.EndsWith("AdsManager.ShowUnityAddAndAdmob\n", output.ToString());
-		Run(0.6f);
+		Ride.Run(0.6f);
 		Assert.Equal(0, Time.timeScale);
 		Time.timeScale = 1;
-		Run(2);
+		Ride.Run(2);
 		Hit(Ride.Finish);
 		Assert.False(Ride.Msg.activeSelf);
 	}
@@ -198,7 +190,7 @@ public class RideTests
 		Assert.False(Gui.CompleteDB.activeSelf || Gui.speedSlider.gameObject.activeSelf);
 		Assert.Equal(0, AudioListener.volume);
 		Assert.EndsWith("AdsManager.ShowInterstitial\n", output.ToString());
-		Run(0.6f);
+		Ride.Run(0.6f);
 		Assert.Equal(0, Time.timeScale);
 	}
 
@@ -259,15 +251,15 @@ public class RideTests
 	public void LoopingCoasterRunsOnceTheRideStarts()
 	{
 		Load();
-		Run(1);
+		Ride.Run(1);
 		Assert.False(Ride.Trains[0].IsPlaying("fahren_loop"));
 		Gui.Anim_cam.transform.position = Gui.Simple_camera.transform.position;
 		Gui.speedSlider.value = 1;
-		Run(2.1f);
+		Ride.Run(2.1f);
 		Assert.True(Ride.Trains[0].IsPlaying("fahren_loop") && Ride.Trains[1].IsPlaying("init1") && Ride.Trains[2].IsPlaying("init2"));
-		Run(2.5f);
+		Ride.Run(2.5f);
 		Assert.True(Ride.Trains[1].IsPlaying("fahren_loop") && Ride.Trains[2].IsPlaying("init2"));
-		Run(3);
+		Ride.Run(3);
 		Assert.All(Ride.Trains, a => Assert.True(a.IsPlaying("fahren_loop")));
 	}
 
@@ -295,7 +287,7 @@ public class RideTests
 	{
 		Input.acceleration = new Vector3(0, -1, 0);
 		Load();
-		Run(1);
+		Ride.Run(1);
 		CameraRotation orbit = Ride.Orbit.GetComponent<CameraRotation>();
 		Vector3 p = Ride.Orbit.transform.position;
 		Assert.Equal(12.5, Vector3.Distance(p, orbit.target.position), 3);
