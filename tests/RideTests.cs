@@ -122,6 +122,11 @@ public class RideTests
 		Assert.Equal((0.5f, 0.5f, 1f), (Gui.speedSlider.value, Time.timeScale, AudioListener.volume));
 		Assert.True(Gui.GetComponent<AudioSource>().isPlaying);
 		Assert.EndsWith("AdsManager.ShowBannerAtTop\nAdsManager.Nativealargedestroy\n", output.ToString());
+		Gui.speedSlider.value = 0;
+		Engine.Frame(Frame);
+		Engine.Frame(Frame, KeyCode.Escape);
+		Ride.Run(0.6f);
+		Assert.Equal(0, Time.timeScale);
 	}
 
 	[Fact]
@@ -191,6 +196,9 @@ public class RideTests
 		Assert.Equal(0, AudioListener.volume);
 		Assert.EndsWith("AdsManager.ShowInterstitial\n", output.ToString());
 		Ride.Run(0.6f);
+		Engine.Frame(Frame, KeyCode.Escape);
+		Engine.Frame(Frame, KeyCode.Escape);
+		Assert.False(Gui.PauseDialogbox.activeSelf);
 		Assert.Equal(0, Time.timeScale);
 	}
 
@@ -287,7 +295,7 @@ public class RideTests
 	{
 		Input.acceleration = new Vector3(0, -1, 0);
 		Load();
-		Ride.Run(1);
+		Ride.Run(2.5f);
 		CameraRotation orbit = Ride.Orbit.GetComponent<CameraRotation>();
 		Vector3 p = Ride.Orbit.transform.position;
 		Assert.Equal(12.5, Vector3.Distance(p, orbit.target.position), 3);

@@ -118,7 +118,7 @@ public class SimpleGUI : MonoBehaviour {
 	{
 		ringText.text = "Rings: " + ring.ToString ();
 		Speed.text = "Speed: " + (speedSlider.value*100).ToString ();
-		if (Input.GetKeyUp(KeyCode.Escape) && IsStart) 
+		if (Input.GetKeyUp(KeyCode.Escape) && IsStart && !IsOver && !IsComplete) 
 		{
 			IsPause = !IsPause;
 			if (IsPause) 
@@ -172,8 +172,9 @@ public class SimpleGUI : MonoBehaviour {
 			// Resume can restore it.
 			Time.timeScale = speed = speedSlider.value;
 		} 
-		else if (IsPause && IsStart && speedSlider.value <= 0) 
+		else if (IsPause && IsStart && speedSlider.value <= 0 && Time.timeScale > 0) 
 		{
+			// Keeps time running only until PauseAnim freezes it.
 			Time.timeScale = 1f;
 		}
 		// The gameplay camera takes over once the intro camera comes within 5 units of it.

@@ -18,7 +18,7 @@ public class CameraRotation : UnityEngine.MonoBehaviour
 
     public virtual void  Start()
     {
-        isInitialized = true;
+        isInitialized = false;
         calibrateAccelerometer();
         UnityEngine.Vector3 angles = transform.eulerAngles;
         x = angles.y;
