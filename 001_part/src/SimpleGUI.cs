@@ -207,9 +207,8 @@ public class SimpleGUI : MonoBehaviour {
 		PauseDialogbox.SetActive (false);
 		speedSlider.gameObject.SetActive (true);
 		// Restores the speed saved before the pause. A saved 0 leaves time frozen.
-		float temp = speed;
-		speedSlider.value = temp;
-		Time.timeScale = temp;
+		speedSlider.value = speed;
+		Time.timeScale = speed;
 		if (PlayerPrefs.GetString ("SoundOn") == "True")
 		{
 

@@ -90,8 +90,7 @@ public class CameraRotation : UnityEngine.MonoBehaviour
         // Returns zero while paused.
         if (UnityEngine.Time.timeScale > 0)
         {
-            UnityEngine.Vector3 accel = this.calibrationMatrix.MultiplyVector(accelerator);
-            return accel;
+            return this.calibrationMatrix.MultiplyVector(accelerator);
         }
         else
             return UnityEngine.Vector3.zero;
