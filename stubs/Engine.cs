@@ -145,6 +145,8 @@ namespace UnityEngine
 		public float y => v.Y;
 		public float z => v.Z;
 		public static Vector3 zero => default;
+		public static Vector3 one => new Vector3(1, 1, 1);
+		public static Vector3 back => new Vector3(0, 0, -1);
 
 		public Vector3(float x, float y, float z) { v = new N.Vector3(x, y, z); }
 

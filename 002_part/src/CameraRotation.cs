@@ -79,8 +79,8 @@ public class CameraRotation : UnityEngine.MonoBehaviour
             UnityEngine.Vector3 accel = UnityEngine.Input.acceleration;
             // Maps -z onto the current gravity reading. The inverse makes later readings relative
             // to the pose held at calibration.
-            UnityEngine.Quaternion accelRotation = UnityEngine.Quaternion.FromToRotation(new UnityEngine.Vector3(0.0f, 0.0f, -1.0f), accel);
-            UnityEngine.Matrix4x4 accelMatrix = UnityEngine.Matrix4x4.TRS(UnityEngine.Vector3.zero, accelRotation, new UnityEngine.Vector3(1, 1, 1));
+            UnityEngine.Quaternion accelRotation = UnityEngine.Quaternion.FromToRotation(UnityEngine.Vector3.back, accel);
+            UnityEngine.Matrix4x4 accelMatrix = UnityEngine.Matrix4x4.TRS(UnityEngine.Vector3.zero, accelRotation, UnityEngine.Vector3.one);
             calibrationMatrix = accelMatrix.inverse;
         }
     }
