@@ -219,7 +219,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		internal static KeyCode? up;
-		public static Vector3 acceleration = new Vector3(0, 0, -1);
+		public static Vector3 acceleration = Vector3.back;
 
 		public static bool GetKeyUp(KeyCode key) => up == key;
 	}

@@ -306,6 +306,6 @@ public class RideTests
 		Assert.Equal(p, Ride.Orbit.transform.position);
 		Time.timeScale = 0;
 		Assert.Equal(Vector3.zero, orbit.getAccelerometer(new Vector3(0, -1, 0)));
-		Input.acceleration = new Vector3(0, 0, -1);
+		Input.acceleration = Vector3.back;
 	}
 }
